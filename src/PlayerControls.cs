@@ -1,32 +1,30 @@
 using UnityEngine.InputSystem;
 
 /// <summary>
-/// The game's input actions, written from the input actions asset: the maps Player1 and Player2,
-/// their actions and the keys bound to them. Movement and look pass every change through, so a
-/// release is performed with 0; jumping and attacking are buttons.
+/// The game's input actions, as Unity writes them from the input actions asset: the maps Player1
+/// and Player2, their actions and the keys bound to them. Movement and look pass every change
+/// through, so a release is performed with 0; jumping and attacking are buttons.
 /// </summary>
 public class PlayerControls
 {
-    // Player1
-    private readonly InputAction m_Player1_LeftRightMovement = new InputAction("LeftRightMovement", InputActionType.PassThrough);
-    private readonly InputAction m_Player1_Jumping = new InputAction("Jumping", InputActionType.Button);
-    // Player2
-    private readonly InputAction m_Player2_LeftRightMovement = new InputAction("LeftRightMovement", InputActionType.PassThrough);
-    private readonly InputAction m_Player2_Jumping = new InputAction("Jumping", InputActionType.Button);
-    private readonly InputAction m_Player2_Attack = new InputAction("Attack", InputActionType.Button);
-    private readonly InputAction m_Player2_DownUpLook = new InputAction("DownUpLook", InputActionType.PassThrough);
+    public readonly Player1Actions Player1 = new Player1Actions();
+    public readonly Player2Actions Player2 = new Player2Actions();
 
-    public PlayerControls()
+    public class Player1Actions
     {
-        m_Player1_LeftRightMovement.AddCompositeBinding("1DAxis").With("Negative", "<Keyboard>/a").With("Positive", "<Keyboard>/d");
-        m_Player1_Jumping.AddBinding("<Keyboard>/w");
-        m_Player2_LeftRightMovement.AddCompositeBinding("1DAxis").With("Negative", "<Keyboard>/leftArrow").With("Positive", "<Keyboard>/rightArrow");
-        m_Player2_Jumping.AddBinding("<Keyboard>/upArrow");
-        m_Player2_Attack.AddBinding("<Keyboard>/rightCtrl");
-        m_Player2_DownUpLook.AddCompositeBinding("1DAxis").With("Negative", "<Keyboard>/downArrow").With("Positive", "<Keyboard>/upArrow");
+        public readonly InputAction LeftRightMovement = Axis("<Keyboard>/a", "<Keyboard>/d");
+        public readonly InputAction Jumping = Button("<Keyboard>/w");
     }
 
-    private InputAction[] actions => new[] { m_Player1_LeftRightMovement, m_Player1_Jumping, m_Player2_LeftRightMovement, m_Player2_Jumping, m_Player2_Attack, m_Player2_DownUpLook };
+    public class Player2Actions
+    {
+        public readonly InputAction LeftRightMovement = Axis("<Keyboard>/leftArrow", "<Keyboard>/rightArrow");
+        public readonly InputAction Jumping = Button("<Keyboard>/upArrow");
+        public readonly InputAction Attack = Button("<Keyboard>/rightCtrl");
+        public readonly InputAction DownUpLook = Axis("<Keyboard>/downArrow", "<Keyboard>/upArrow");
+    }
+
+    private InputAction[] actions => new[] { Player1.LeftRightMovement, Player1.Jumping, Player2.LeftRightMovement, Player2.Jumping, Player2.Attack, Player2.DownUpLook };
 
     public void Enable()
     {
@@ -38,25 +36,17 @@ public class PlayerControls
         foreach (InputAction action in actions) action.Disable();
     }
 
-    // Player1
-    public Player1Actions @Player1 => new Player1Actions(this);
-    public struct Player1Actions
+    private static InputAction Axis(string negative, string positive)
     {
-        private PlayerControls m_Wrapper;
-        public Player1Actions(PlayerControls wrapper) { m_Wrapper = wrapper; }
-        public InputAction @LeftRightMovement => m_Wrapper.m_Player1_LeftRightMovement;
-        public InputAction @Jumping => m_Wrapper.m_Player1_Jumping;
+        InputAction action = new InputAction(type: InputActionType.PassThrough);
+        action.AddCompositeBinding("1DAxis").With("Negative", negative).With("Positive", positive);
+        return action;
     }
 
-    // Player2
-    public Player2Actions @Player2 => new Player2Actions(this);
-    public struct Player2Actions
+    private static InputAction Button(string path)
     {
-        private PlayerControls m_Wrapper;
-        public Player2Actions(PlayerControls wrapper) { m_Wrapper = wrapper; }
-        public InputAction @LeftRightMovement => m_Wrapper.m_Player2_LeftRightMovement;
-        public InputAction @Jumping => m_Wrapper.m_Player2_Jumping;
-        public InputAction @Attack => m_Wrapper.m_Player2_Attack;
-        public InputAction @DownUpLook => m_Wrapper.m_Player2_DownUpLook;
+        InputAction action = new InputAction(type: InputActionType.Button);
+        action.AddBinding(path);
+        return action;
     }
 }
