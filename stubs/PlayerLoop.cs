@@ -78,6 +78,7 @@ public static class PlayerLoop
     private static void Step()
     {
         List<BoxCollider> boxes = Active<BoxCollider>();
+        List<BoxCollider> solids = boxes.Where(b => !b.isTrigger && b.GetComponent<Rigidbody>() == null).ToList();
         foreach (Rigidbody body in Active<Rigidbody>())
         {
             Vector3 velocity = body.velocity + new Vector3(0, -9.81f * Time.deltaTime, 0);
@@ -89,8 +90,7 @@ public static class PlayerLoop
             body.position += velocity * Time.deltaTime;
             BoxCollider own = body.GetComponent<BoxCollider>();
             if (own == null) continue;
-            foreach (BoxCollider solid in boxes.Where(b => !b.isTrigger && b.GetComponent<Rigidbody>() == null))
-                PushOut(body, own, solid);
+            foreach (BoxCollider solid in solids) PushOut(body, own, solid);
         }
         foreach (BoxCollider box in boxes.Where(b => !b.isTrigger && b.GetComponent<Rigidbody>() != null))
         {
