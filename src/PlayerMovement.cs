@@ -74,9 +74,10 @@ public class PlayerMovement : MonoBehaviour
         {
             // Zeroing z keeps the body moving in the XY plane.
             rb.velocity = new Vector3(rb.velocity.x, jumpForce, 0.0f);
-            // Clearing the buffer stops several jumps inside one window. A held button re-arms it
-            // on the next frame.
+            // Clearing the buffer and the coyote timer stops several jumps inside one window. A held
+            // button jumps again on landing.
             jumpBufferTimer = 0f;
+            coyoteTimer = 0f;
         }
     }
 

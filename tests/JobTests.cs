@@ -40,8 +40,8 @@ public class JobTests
         level.Play(2, "d", "leftArrow", "w");
         Assert.Equal((12.5f, 5f, -10f, true, false), (V1.x, V1.y, V2.x, Movement(level.player1).lookingForward, Movement(level.player2).lookingForward));
         Movement(level.player2).staticMode = true;
-        level.Play(5);
-        Assert.Equal(-10f, V2.x);
+        level.Play(5, "w");
+        Assert.Equal((-10f, true), (V2.x, V1.y < 5));
     }
 
     [Theory]
