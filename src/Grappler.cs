@@ -100,10 +100,10 @@ public class Grappler : MonoBehaviour
     private void FireGrapple()
     {
         Vector3 origin = transform.position;
-        Vector3 boomDir = transform.forward;
+        Vector3 fireDir = transform.forward;
 
         RaycastHit hitInfo;
-        if (Physics.Raycast(origin, boomDir, out hitInfo, maxDistance, grappleMask))
+        if (Physics.Raycast(origin, fireDir, out hitInfo, maxDistance, grappleMask))
         {
             grapplePoint = hitInfo.point;
 
@@ -135,7 +135,7 @@ public class Grappler : MonoBehaviour
         {
             // On a miss the hook is shown at full range and immediately returned, so
             // isHookAttached never becomes true.
-            Vector3 fakeEnd = origin + boomDir * maxDistance;
+            Vector3 fakeEnd = origin + fireDir * maxDistance;
             hook.position = fakeEnd;
             hook.SetParent(null);
             lr.enabled = true;
